@@ -17,6 +17,7 @@ public class StageTests : SceneTest
         Assert.False(Find("CameraScreen").activeSelf);
         Run("press LoadingStart");
         Assert.True(Find("CameraScreen").activeSelf);
+        Assert.True(((WebCamTexture)Find("CameraScreen").GetComponent<Renderer>().material.mainTexture).isPlaying);
 
         Run("press OnLoading", "tap", "goal", "tap", "frames 1");
         Assert.Equal("2 / 1 / 50%", Score);

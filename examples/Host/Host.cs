@@ -52,7 +52,7 @@ public class Host
         Advertisement.gameId = "VR_Zenlavo";
         ads = Add<MAdController>("ADController");
         Add<MInputManager>("InputManager");
-        Set(Add<MDeviceCameraView>("DeviceCamera"), "view", Add("CameraScreen"));
+        Set(Add<MDeviceCameraView>("DeviceCamera"), "view", Add<Renderer>("CameraScreen").gameObject);
 
         GameObject ball = Add("BallPrefab");
         ball.AddComponent<Collider>();
@@ -132,7 +132,8 @@ public class Host
             case "show":
                 foreach (GameObject g in Engine.objects)
                     Debug.Log($"{g.name} [{g.tag}]: {(g.activeSelf ? "active" : "inactive")} at {g.transform.position}, rotation {g.transform.rotation}"
-                        + (g.GetComponent<Text>() ? ", text \"" + g.GetComponent<Text>().text + "\"" : ""));
+                        + (g.GetComponent<Text>() ? ", text \"" + g.GetComponent<Text>().text + "\"" : "")
+                        + (g.GetComponent<Renderer>()?.material.mainTexture is WebCamTexture c ? ", camera picture " + (c.isPlaying ? "playing" : "stopped") : ""));
                 if (ads)
                     Debug.Log("Banners: " + string.Join(", ", admob.Admob.Instance().banners.Select(b => b.Key + " at " + b.Value)));
                 break;

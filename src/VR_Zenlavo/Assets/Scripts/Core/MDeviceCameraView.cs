@@ -17,6 +17,7 @@ public class MDeviceCameraView : Module, IDeviceCameraView
     protected override bool Initialization()
     {
         webCamTexture = new WebCamTexture();
+        view.GetComponent<Renderer>().material.mainTexture = webCamTexture;
         return base.Initialization();
     }
 
