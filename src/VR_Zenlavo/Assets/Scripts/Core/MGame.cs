@@ -22,8 +22,7 @@ public class MGame : Module, ICore
 
     protected override bool Initialization()
     {
-        bool isInit = true && base.Initialization();
-        return isInit;
+        return base.Initialization();
     }
 
     public override void LaunchModule()
